@@ -1,0 +1,5 @@
+namespace JallaZo.Models {
+    public class FilteringParams {
+        public string FilterBy { get; set; } = "";
+    }
+}

@@ -1,0 +1,6 @@
+namespace JallaZo.Models {
+    public class GroupDTO {
+        public int Id { get; set; }
+        public int MainOrderId { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace JallaZo.Models
+{
+    public class AllegroIgnoredFieldDTO
+    {
+        public int Id { get; set; }
+        public int AllegroFieldId { get; set; }
+        public int AllegroCategoryId { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace JallaZo.Models
+{
+    public class AllegroMappingValueSetDTO
+    {
+        public int Id { get; set; }
+        public int AllegroFieldId { get; set; }
+        public int AllegroCategoryId { get; set; }
+        public int MappingValueSetId { get; set; }
+    }
+}

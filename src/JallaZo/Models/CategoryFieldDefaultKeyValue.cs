@@ -1,0 +1,12 @@
+namespace JallaZo.Models
+{
+    public class CategoryFieldDefaultKeyValue
+    {
+        public int Id { get; set; }
+        public int CategoryFieldId { get; set; }
+        public string Key { get; set; }
+        public string Value { get; set; }
+
+        public virtual CategoryField CategoryField { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace JallaZo.Models
+{
+    public class ProductFieldAutoIdentity
+    {
+        public int Id { get; set; }
+        public int CategoryFieldId { get; set; }
+        public int ProductId { get; set; }
+    
+        public virtual CategoryField CategoryField { get; set; }
+        public virtual Product Product { get; set; }
+    }
+}

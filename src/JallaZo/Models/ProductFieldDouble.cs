@@ -1,0 +1,13 @@
+namespace JallaZo.Models
+{
+    public class ProductFieldDouble
+    {
+        public int Id { get; set; }
+        public int CategoryFieldId { get; set; }
+        public int ProductId { get; set; }
+        public double Value { get; set; }
+    
+        public virtual CategoryField CategoryField { get; set; }
+        public virtual Product Product { get; set; }
+    }
+}

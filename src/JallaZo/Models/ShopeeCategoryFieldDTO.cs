@@ -1,0 +1,10 @@
+namespace JallaZo.Models
+{
+    public class ShopeeCategoryFieldDTO
+    {
+        public int Id { get; set; }
+        public int ShopeeFieldId { get; set; }
+        public int ShopeeCategoryId { get; set; }
+        public int CategoryFieldId { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Web;
+
+namespace JallaZo.Models
+{
+    public partial class ShopeeCategoryMapping
+    {
+        public int Id { get; set; }
+        public int CategoryId { get; set; }
+        public int ShopeeCategoryId { get; set; }
+    
+        public virtual Category Category { get; set; }
+    }
+}

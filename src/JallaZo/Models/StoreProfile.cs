@@ -1,0 +1,16 @@
+using AutoMapper;
+using System.Web;
+
+namespace JallaZo.Models
+{
+    public class StoreProfile : Profile
+    {
+        protected override void Configure()
+        {
+            CreateMap<Store, StoreDTO>();
+            CreateMap<StoreDTO, Store>();
+            CreateMap<Category, CategoryDTO>();
+            CreateMap<CategoryDTO, Category>();
+        }
+    }
+}

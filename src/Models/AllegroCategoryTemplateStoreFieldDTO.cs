@@ -1,0 +1,15 @@
+using System.Web;
+
+namespace JallaZo.Models
+{
+    public class AllegroCategoryTemplateStoreFieldDTO
+    {
+        public int Id { get; set; }
+        public int AllegroCategoryId { get; set; }
+        public int AllegroCategoryTemplateFieldId { get; set; }
+        public int StoreId { get; set; }
+        public string StoreValue { get; set; }
+    }
+
+
+}

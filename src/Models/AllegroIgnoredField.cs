@@ -1,0 +1,11 @@
+using System.Web;
+
+namespace JallaZo.Models
+{
+    public class AllegroIgnoredFieldDTO
+    {
+        public int Id { get; set; }
+        public int AllegroFieldId { get; set; }
+        public int AllegroCategoryId { get; set; }
+    }
+}
