@@ -1,5 +1,4 @@
 using JallaZo.Models;
-using JallaZo.Filters;
 using AutoMapper;
 using System;
 using System.Collections.Generic;
@@ -10,7 +9,6 @@ using System.Web;
 using System.Web.Http;
 using System.Web.Http.OData;
 using System.Web.Http.OData.Routing;
-using System.Web.Http.Cors;
 using System.Data.Entity.Infrastructure;
 using NLog;
 

@@ -1,5 +1,4 @@
 using JallaZo.Models;
-using JallaZo.Util;
 using AutoMapper;
 using AutoMapper.QueryableExtensions;
 using NLog;

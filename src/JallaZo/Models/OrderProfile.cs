@@ -6,7 +6,7 @@ namespace JallaZo.Models
 {
     public class OrderProfile : Profile
     {
-        protected override void Configure()
+        public OrderProfile()
         {
             CreateMap<OrderDTO, Order>();
             CreateMap<OrderItemDTO, OrderItem>();

@@ -98,5 +98,8 @@ namespace JallaZo.Models
         public virtual DbSet<ShopeeCategoryField> ShopeeCategoryFields { get; set; }
         public virtual DbSet<ShopeeMappingValueSet> ShopeeMappingValueSets { get; set; }
         public virtual DbSet<SupplierOrder> SupplierOrders { get; set; }
+        public virtual DbSet<AllegroLoginData> AllegroLoginDatas { get; set; }
+        public virtual DbSet<MagentoProductMapping> MagentoProductMappings { get; set; }
+        public virtual DbSet<SupplierManufacturerMapping> SupplierManufacturerMappings { get; set; }
     }
 }

@@ -7,7 +7,7 @@ namespace JallaZo.Models
 {
     public class ProductProfile : Profile
     {
-        protected override void Configure()
+        public ProductProfile()
         {
             CreateMap<ProductDTO, Product>();
             CreateMap<Product, ProductDTO>()

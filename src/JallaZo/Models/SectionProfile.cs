@@ -5,7 +5,7 @@ namespace JallaZo.Models
 {
     public class SectionProfile : Profile
     {
-        protected override void Configure()
+        public SectionProfile()
         {
             CreateMap<Section, SectionDTO>();
         }

@@ -5,7 +5,7 @@ namespace JallaZo.Models
 {
     public class ShipmentTypeProfile : Profile
     {
-        protected override void Configure()
+        public ShipmentTypeProfile()
         {
             CreateMap<Shipment, ShipmentDTO>();
             CreateMap<ShipmentDTO, Shipment>();

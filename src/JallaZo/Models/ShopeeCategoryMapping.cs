@@ -5,5 +5,7 @@ namespace JallaZo.Models
         public int Id { get; set; }
         public int CategoryId { get; set; }
         public int ShopeeCategoryId { get; set; }
+    
+        public virtual Category Category { get; set; }
     }
 }

@@ -5,7 +5,7 @@ namespace JallaZo.Models
 {
     public class StoreProfile : Profile
     {
-        protected override void Configure()
+        public StoreProfile()
         {
             CreateMap<Store, StoreDTO>();
             CreateMap<StoreDTO, Store>();

@@ -1,4 +1,3 @@
-using JallaZo.Infrastructure;
 using JallaZo.Models;
 using AutoMapper.QueryableExtensions;
 using System;

@@ -16,7 +16,6 @@ using System.Web.Http.OData.Routing;
 using JallaZo;
 using JallaZo.Models;
 using AutoMapper;
-using Equals;
 using NLog;
 
 namespace JallaZo.Controllers

@@ -1,11 +1,9 @@
-using System.Web;
-
 namespace JallaZo.Models
 {
-    public class AllegroCategoryMappingDTO
+    public class ProductCategoryDTO
     {
         public int Id { get; set; }
+        public int ProductId { get; set; }
         public int CategoryId { get; set; }
-        public int AllegroCategoryId { get; set; }
     }
 }

@@ -1,13 +1,13 @@
-using System.Web;
-
 namespace JallaZo.Models
 {
-    public partial class ShopeeCategoryMapping
+    
+    public class ProductCategory
     {
         public int Id { get; set; }
+        public int ProductId { get; set; }
         public int CategoryId { get; set; }
-        public int ShopeeCategoryId { get; set; }
     
+        public virtual Product Product { get; set; }
         public virtual Category Category { get; set; }
     }
 }

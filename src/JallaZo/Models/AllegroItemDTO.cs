@@ -1,0 +1,7 @@
+namespace JallaZo.Models
+{
+    public class AllegroItemDTO
+    {
+        public int Id { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace JallaZo.Models
+{
+    public class InvoiceDetailDTO
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public string Street { get; set; }
+        public string City { get; set; }
+        public string PostCode { get; set; }
+        public int? CountryId { get; set; }
+        public virtual CountryDTO Country { get; set; }
+    }
+}

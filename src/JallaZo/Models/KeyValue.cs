@@ -1,0 +1,13 @@
+namespace JallaZo.Models
+{
+    
+    public class KeyValue
+    {
+        public int Id { get; set; }
+        public int KeyValueSetId { get; set; }
+        public string Key { get; set; }
+        public string Value { get; set; }
+    
+        public virtual KeyValueSet KeyValueSet { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace JallaZo.Models
+{
+    
+    public class OrderMetadata
+    {
+        public int Id { get; set; }
+        public int OrderId { get; set; }
+        public int TypeId { get; set; }
+        public string Value { get; set; }
+    
+        public virtual Order Order { get; set; }
+    }
+}
