@@ -1,0 +1,1 @@
+<%@ Application Codebehind="JallaZo/App_Start/Global.asax.cs" Inherits="JallaZo.WebApiApplication" Language="C#" %>
