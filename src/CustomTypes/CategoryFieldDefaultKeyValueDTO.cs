@@ -2,7 +2,7 @@ namespace JallaZo.Models {
     public class CategoryFieldDefaultKeyValueDTO {
         public int Id { get; set; }
         public int CategoryFieldId { get; set; }
-        public int Key { get; set; }
-        public int Value { get; set; }
+        public string Key { get; set; }
+        public string Value { get; set; }
     }
 }

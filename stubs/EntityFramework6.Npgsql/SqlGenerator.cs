@@ -306,11 +306,12 @@ namespace Npgsql
             return WithSql(result, "SELECT " + string.Join(", ", select) + " FROM " + from);
         }
 
-        /// <summary>A side of a set operation, its columns in the order of the result's.</summary>
+        /// <summary>A side of a set operation, its columns by position under the result's names.</summary>
         private string Aligned(DbExpression side, Relation result)
         {
             var from = Bind(Relational(side), null);
-            return "SELECT " + string.Join(", ", result.Columns.Select(c => ColumnOf(from, c.Key) + " AS " + Quote(c.Value))) + " FROM " + FromItem(from);
+            var columns = from.Relation.Columns.Select((c, i) => from.Alias + "." + Quote(c.Value) + " AS " + Quote(result.Columns[i].Value));
+            return "SELECT " + string.Join(", ", columns) + " FROM " + FromItem(from);
         }
 
         private Binding From(DbExpressionBinding binding)

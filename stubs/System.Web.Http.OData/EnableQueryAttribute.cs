@@ -27,7 +27,14 @@ namespace System.Web.Http.OData
             object value = content.Value;
             var single = value as SingleResult;
             if (single != null)
-                value = single.Queryable.Cast<object>().FirstOrDefault();
+            {
+                value = null;
+                foreach (var entity in single.Queryable)
+                {
+                    value = entity;
+                    break;
+                }
+            }
             else if (value is IEnumerable && !(value is string))
             {
                 try

@@ -78,6 +78,7 @@ namespace JallaZo.Controllers
             SalesDocument mapped = Mapper.Map<SalesDocument>(salesDocument);
             db.SalesDocuments.Add(mapped);
             await db.SaveChangesAsync();
+            salesDocument.Id = mapped.Id;
 
             return Created(salesDocument);
         }

@@ -104,6 +104,9 @@ namespace JallaZo.Models
             CreateMap<MagentoAttributeSetDTO, MagentoAttributeSet>().ReverseMap();
             CreateMap<MagentoAttributeSetFieldDTO, MagentoAttributeSetField>().ReverseMap();
             CreateMap<MagentoAttributeSetMappingDTO, MagentoAttributeSetMapping>().ReverseMap();
+            CreateMap<MagentoProductMappingDTO, MagentoProductMapping>().ReverseMap();
+            CreateMap<AllegroLoginDataDTO, AllegroLoginData>().ReverseMap();
+            CreateMap<SupplierManufacturerMappingDTO, SupplierManufacturerMapping>().ReverseMap();
         }
     }
 }

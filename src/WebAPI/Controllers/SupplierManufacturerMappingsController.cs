@@ -82,6 +82,7 @@ namespace JallaZo.Controllers
             var dbSupplierManufacturerMapping = AutoMapper.Mapper.Map<SupplierManufacturerMapping>(supplierManufacturerMapping);
             db.SupplierManufacturerMappings.Add(dbSupplierManufacturerMapping);
             await db.SaveChangesAsync();
+            supplierManufacturerMapping.Id = dbSupplierManufacturerMapping.Id;
 
             return Created(supplierManufacturerMapping);
         }

@@ -84,6 +84,7 @@ namespace JallaZo.Controllers
 
             db.OrderItems.Add(dbOrderItem);
             await db.SaveChangesAsync();
+            orderItem.Id = dbOrderItem.Id;
 
             return Created(orderItem);
         }
