@@ -13,6 +13,12 @@ namespace JallaZo.Tests
             return Service.Row("Store", new { Name = "Store" });
         }
 
+        /// <summary>A customer with every field set, as orders' users are written.</summary>
+        public static int User(string name, string email = "jan@example.com")
+        {
+            return Service.Row("User", new { Name = name, Name2 = "Kowalski", Company = "Firma", City = "Warszawa", Phone = "123", Email = email });
+        }
+
         public static int Supplier(bool enabled = true, bool allowReservation = false, int availableWhenMinimumQty = 1)
         {
             return Service.Row("Supplier", new
@@ -22,12 +28,20 @@ namespace JallaZo.Tests
             });
         }
 
-        public static int Order(int section, int? group = null, int? shipment = null, bool cancelled = false)
+        public static int Order(int section, int? user = null, int? shipment = null, bool cancelled = false, System.DateTime? created = null)
         {
             return Service.Row("Order", new
             {
-                NeedInvoice = false, CreatedDate = System.DateTime.Now, Cancelled = cancelled, SectionId = section, GroupId = group, ShipmentId = shipment
+                UserId = user, NeedInvoice = false, CreatedDate = created ?? System.DateTime.Now, Cancelled = cancelled, SectionId = section, ShipmentId = shipment
             });
+        }
+
+        /// <summary>A group of orders whose main order is the first.</summary>
+        public static int Group(params int[] orders)
+        {
+            int group = Service.Row("Group", new { MainOrderId = orders[0] });
+            Service.Execute("UPDATE \"Order\" SET \"GroupId\" = " + group + " WHERE \"Id\" IN (" + string.Join(", ", orders) + ")");
+            return group;
         }
 
         public static int OrderItem(int order, int product, int qty, decimal price)

@@ -47,6 +47,16 @@ namespace JallaZo.Tests
             }
         }
 
+        public static void Execute(string sql)
+        {
+            using (var connection = new NpgsqlConnection(Database))
+            using (var command = new NpgsqlCommand(sql, connection))
+            {
+                connection.Open();
+                command.ExecuteNonQuery();
+            }
+        }
+
         /// <summary>A product with its "Name" field value, as SearchProducts reads it.</summary>
         public static int Product(string name)
         {
@@ -67,7 +77,7 @@ namespace JallaZo.Tests
                 request.Content = new StringContent(body as string ?? JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
             var response = Http.SendAsync(request).Result;
             var text = response.Content.ReadAsStringAsync().Result;
-            Assert.True(expected == response.StatusCode, method + " " + url + ": " + (int)response.StatusCode + " " + Error(text));
+            if (expected != response.StatusCode) Assert.Fail(method + " " + url + ": " + (int)response.StatusCode + " " + Error(text));
             return text.Length == 0 ? null : JToken.Parse(text);
         }
 
