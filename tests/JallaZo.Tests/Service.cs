@@ -78,7 +78,8 @@ namespace JallaZo.Tests
             var response = Http.SendAsync(request).Result;
             var text = response.Content.ReadAsStringAsync().Result;
             if (expected != response.StatusCode) Assert.Fail(method + " " + url + ": " + (int)response.StatusCode + " " + Error(text));
-            return text.Length == 0 ? null : JToken.Parse(text);
+            bool json = response.Content.Headers.ContentType != null && response.Content.Headers.ContentType.MediaType == "application/json";
+            return json ? JToken.Parse(text) : null;
         }
 
         private static string Error(string text)
