@@ -25,8 +25,6 @@ namespace Npgsql
             {
                 case PrimitiveTypeKind.String:
                     return TypeUsage.CreateStringTypeUsage(edm, true, false);
-                case PrimitiveTypeKind.Binary:
-                    return TypeUsage.CreateBinaryTypeUsage(edm, false);
                 case PrimitiveTypeKind.Decimal:
                     Facet precision, scale;
                     if (storeType.Facets.TryGetValue("Precision", false, out precision) && !precision.IsUnbounded && precision.Value != null
@@ -54,7 +52,6 @@ namespace Npgsql
                 return TypeUsage.CreateDecimalTypeUsage(store);
             }
             if (kind == PrimitiveTypeKind.String) return TypeUsage.CreateStringTypeUsage(store, true, false);
-            if (kind == PrimitiveTypeKind.Binary) return TypeUsage.CreateBinaryTypeUsage(store, false);
             if (kind == PrimitiveTypeKind.DateTime) return TypeUsage.CreateDateTimeTypeUsage(store, null);
             return TypeUsage.CreateDefaultTypeUsage(store);
         }
@@ -64,19 +61,13 @@ namespace Npgsql
         {
             switch (kind)
             {
-                case PrimitiveTypeKind.Byte:
-                case PrimitiveTypeKind.SByte:
-                case PrimitiveTypeKind.Int16: return "int2";
                 case PrimitiveTypeKind.Int32: return "int4";
                 case PrimitiveTypeKind.Int64: return "int8";
                 case PrimitiveTypeKind.Boolean: return "bool";
-                case PrimitiveTypeKind.Single: return "float4";
                 case PrimitiveTypeKind.Double: return "float8";
                 case PrimitiveTypeKind.Decimal: return "numeric";
                 case PrimitiveTypeKind.String: return "text";
                 case PrimitiveTypeKind.DateTime: return "timestamp";
-                case PrimitiveTypeKind.Guid: return "uuid";
-                case PrimitiveTypeKind.Binary: return "bytea";
                 default: throw new NotSupportedException("No PostgreSQL store type for " + kind + ".");
             }
         }

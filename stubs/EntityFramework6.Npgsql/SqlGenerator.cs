@@ -158,12 +158,11 @@ namespace Npgsql
                 }
                 case DbExpressionKind.InnerJoin:
                 case DbExpressionKind.LeftOuterJoin:
-                case DbExpressionKind.FullOuterJoin:
                 {
                     var join = (DbJoinExpression)e;
                     var left = From(join.Left);
                     var right = From(join.Right);
-                    string kind = e.ExpressionKind == DbExpressionKind.InnerJoin ? " INNER JOIN " : e.ExpressionKind == DbExpressionKind.LeftOuterJoin ? " LEFT OUTER JOIN " : " FULL OUTER JOIN ";
+                    string kind = e.ExpressionKind == DbExpressionKind.InnerJoin ? " INNER JOIN " : " LEFT OUTER JOIN ";
                     return Combine(e, new[] { join.Left.VariableName, join.Right.VariableName }, new[] { left, right },
                         FromItem(left) + kind + FromItem(right) + " ON " + Scalar(join.JoinCondition));
                 }
@@ -185,13 +184,10 @@ namespace Npgsql
                     return Combine(e, new[] { apply.Input.VariableName, apply.Apply.VariableName }, new[] { input, applied }, from);
                 }
                 case DbExpressionKind.UnionAll:
-                case DbExpressionKind.Intersect:
-                case DbExpressionKind.Except:
                 {
-                    var set = (DbBinaryExpression)e;
-                    string op = e.ExpressionKind == DbExpressionKind.UnionAll ? " UNION ALL " : e.ExpressionKind == DbExpressionKind.Intersect ? " INTERSECT " : " EXCEPT ";
+                    var union = (DbUnionAllExpression)e;
                     var result = NewRelation(ElementType(e));
-                    return WithSql(result, "(" + Aligned(set.Left, result) + ")" + op + "(" + Aligned(set.Right, result) + ")");
+                    return WithSql(result, "(" + Aligned(union.Left, result) + ") UNION ALL (" + Aligned(union.Right, result) + ")");
                 }
                 case DbExpressionKind.GroupBy:
                     return GroupBy((DbGroupByExpression)e);
@@ -281,12 +277,7 @@ namespace Npgsql
             var function = aggregate as DbFunctionAggregate;
             if (function == null) throw new NotSupportedException("Aggregate " + aggregate.GetType().Name + " is not supported.");
             string argument = (function.Distinct ? "DISTINCT " : "") + string.Join(", ", function.Arguments.Select(Scalar));
-            string name = function.Function.Name.ToLowerInvariant();
-            if (name == "bigcount") name = "count";
-            if (name == "stdev") name = "stddev_samp";
-            if (name == "stdevp") name = "stddev_pop";
-            if (name == "var") name = "var_samp";
-            if (name == "varp") name = "var_pop";
+            string name = function.Function.Name == "BigCount" ? "count" : function.Function.Name.ToLowerInvariant();
             return "CAST(" + name + "(" + argument + ") AS " + StoreType(function.ResultType) + ")";
         }
 
@@ -576,18 +567,12 @@ namespace Npgsql
                 case "ToLower": return "lower(" + args[0] + ")";
                 case "ToUpper": return "upper(" + args[0] + ")";
                 case "Trim": return "btrim(" + args[0] + ")";
-                case "LTrim": return "ltrim(" + args[0] + ")";
-                case "RTrim": return "rtrim(" + args[0] + ")";
                 case "Length": return "char_length(" + args[0] + ")";
                 case "IndexOf": return "strpos(" + args[1] + ", " + args[0] + ")";
                 case "Contains": return "(strpos(" + args[0] + ", " + args[1] + ") > 0)";
                 case "StartsWith": return "(left(" + args[0] + ", char_length(" + args[1] + ")) = " + args[1] + ")";
                 case "EndsWith": return "(right(" + args[0] + ", char_length(" + args[1] + ")) = " + args[1] + ")";
                 case "Substring": return "substr(" + args[0] + ", " + args[1] + ", " + args[2] + ")";
-                case "Left": return "left(" + args[0] + ", " + args[1] + ")";
-                case "Right": return "right(" + args[0] + ", " + args[1] + ")";
-                case "Concat": return "(" + args[0] + " || " + args[1] + ")";
-                case "Replace": return "replace(" + args[0] + ", " + args[1] + ", " + args[2] + ")";
                 case "Reverse": return "reverse(" + args[0] + ")";
                 case "Year":
                 case "Month":
@@ -596,17 +581,6 @@ namespace Npgsql
                 case "Minute":
                     return "CAST(date_part('" + e.Function.Name.ToLowerInvariant() + "', " + args[0] + ") AS int4)";
                 case "Second": return "CAST(floor(date_part('second', " + args[0] + ")) AS int4)";
-                case "Millisecond": return "CAST(floor(date_part('milliseconds', " + args[0] + ")) AS int4) % 1000";
-                case "TruncateTime": return "date_trunc('day', " + args[0] + ")";
-                case "CurrentDateTime": return "LOCALTIMESTAMP";
-                case "CurrentUtcDateTime": return "(now() AT TIME ZONE 'UTC')";
-                case "Abs": return "abs(" + args[0] + ")";
-                case "Ceiling": return "ceil(" + args[0] + ")";
-                case "Floor": return "floor(" + args[0] + ")";
-                case "Round": return "round(" + string.Join(", ", args) + ")";
-                case "Truncate": return "trunc(" + string.Join(", ", args) + ")";
-                case "Power": return "power(" + args[0] + ", " + args[1] + ")";
-                case "NewGuid": return "gen_random_uuid()";
                 default:
                     throw new NotSupportedException("Canonical function " + e.Function.Name + " is not supported.");
             }
@@ -628,13 +602,8 @@ namespace Npgsql
                     return "CAST('" + ((string)value).Replace("'", "''") + "' AS text)";
                 case PrimitiveTypeKind.DateTime:
                     return "CAST('" + ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss.ffffff", culture) + "' AS timestamp)";
-                case PrimitiveTypeKind.Guid:
-                    return "CAST('" + value + "' AS uuid)";
-                case PrimitiveTypeKind.Binary:
-                    return "CAST('\\x" + BitConverter.ToString((byte[])value).Replace("-", "") + "' AS bytea)";
                 case PrimitiveTypeKind.Double:
-                case PrimitiveTypeKind.Single:
-                    return "CAST('" + Convert.ToDouble(value, culture).ToString("R", culture) + "' AS " + StoreType(type) + ")";
+                    return "CAST('" + ((double)value).ToString("R", culture) + "' AS float8)";
                 default:
                     return "CAST(" + Convert.ToString(value, culture) + " AS " + StoreType(type) + ")";
             }
@@ -649,18 +618,12 @@ namespace Npgsql
         {
             switch (((PrimitiveType)type.EdmType).PrimitiveTypeKind)
             {
-                case PrimitiveTypeKind.Byte:
-                case PrimitiveTypeKind.SByte:
-                case PrimitiveTypeKind.Int16: return NpgsqlDbType.Smallint;
                 case PrimitiveTypeKind.Int32: return NpgsqlDbType.Integer;
                 case PrimitiveTypeKind.Int64: return NpgsqlDbType.Bigint;
                 case PrimitiveTypeKind.Boolean: return NpgsqlDbType.Boolean;
-                case PrimitiveTypeKind.Single: return NpgsqlDbType.Real;
                 case PrimitiveTypeKind.Double: return NpgsqlDbType.Double;
                 case PrimitiveTypeKind.Decimal: return NpgsqlDbType.Numeric;
                 case PrimitiveTypeKind.DateTime: return NpgsqlDbType.Timestamp;
-                case PrimitiveTypeKind.Guid: return NpgsqlDbType.Uuid;
-                case PrimitiveTypeKind.Binary: return NpgsqlDbType.Bytea;
                 default: return NpgsqlDbType.Text;
             }
         }

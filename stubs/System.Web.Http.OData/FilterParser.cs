@@ -226,8 +226,6 @@ namespace System.Web.Http.OData.Query
                     if (!DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out date))
                         throw new FormatException("Invalid datetime literal " + token + ".");
                     return new ConstantNode(date, token, typeof(DateTime));
-                case "guid":
-                    return new ConstantNode(Guid.Parse(text), token, typeof(Guid));
                 default:
                     throw new FormatException("Unknown literal " + token + ".");
             }
