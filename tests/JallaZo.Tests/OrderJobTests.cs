@@ -31,8 +31,18 @@ namespace JallaZo.Tests
         [Fact]
         public void Orders()
         {
-            int order = Service.Crud("Orders", new { SectionId = Rows.Section(), NeedInvoice = true }, new { Cancelled = true }, "OrderItems");
+            int section = Rows.Section();
+            int order = Service.Crud("Orders", new { SectionId = section, NeedInvoice = true }, new { Cancelled = true }, "OrderItems");
             Assert.Empty(Filtered("Id eq " + order));
+            var created = Service.Send(HttpMethod.Post, "odata/Orders", new
+            {
+                SectionId = section,
+                OrderItems = new[] { new { ProductId = Service.Product("Bike"), Qty = 2, Price = 5m } },
+                Payments = new[] { new { PaymentTypeId = 1, Amount = 10m, PaymentStatusId = 1 } }
+            }, HttpStatusCode.Created);
+            var read = Service.Get("odata/Orders(" + (int)created["Id"] + ")");
+            Assert.Equal("Bike", (string)Assert.Single(read["OrderItems"])["Name"]);
+            Assert.Equal(10m, (decimal)Assert.Single(read["Payments"])["Amount"]);
         }
 
         [Fact]
