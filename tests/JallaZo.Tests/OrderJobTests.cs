@@ -70,8 +70,8 @@ namespace JallaZo.Tests
             int item = Rows.OrderItem(Rows.Order(Rows.Section()), Service.Product("Bike"), 1, 10m);
             int status = Service.Row("OrderItemStatus", new { Status = "Ordered", InternalName = "ordered" });
             int supplier = Rows.Supplier();
-            int id = Service.Crud("OrderItemOrderDatas", new { OrderItemId = item, Qty = 1, SupplierId = supplier, StatusId = status, SupplierProductCode = "S1" },
-                new { Qty = 2 }, "OrderItem", "OrderItemStatus", "Supplier");
+            Service.Crud("OrderItemOrderDatas", new { OrderItemId = item, Qty = 1, SupplierId = supplier, StatusId = status, SupplierProductCode = "S1", OrderNumber = "A-1" },
+                new { Qty = 2, SupplierProductCode = "S2", OrderNumber = "A-2" }, "OrderItem", "OrderItemStatus", "Supplier");
             int kept = (int)Service.Send(HttpMethod.Post, "odata/OrderItemOrderDatas", new { OrderItemId = item, Qty = 1, StatusId = status }, HttpStatusCode.Created)["Id"];
             Assert.Equal("", (string)Service.Get("odata/OrderItemOrderDatas(" + kept + ")")["OrderNumber"]);
             Service.Send(new HttpMethod("PATCH"), "odata/OrderItemOrderDatas(" + kept + ")", new { OrderNumber = (string)null }, HttpStatusCode.NoContent);
@@ -126,6 +126,7 @@ namespace JallaZo.Tests
             int byMetadata = Rows.Order(section, metadataUser);
             int byTrackNumber = Rows.Order(section, shipment: Rows.Shipment(1m, token.ToUpper()));
             Rows.Order(section, Rows.User("Nobody"));
+            Rows.Order(section, Service.Row("User", new { Name = "Nobody", Email = "nobody@example.com" }));
             var found = Filtered("MatchedToSearchTerm eq '" + token + "'");
             Assert.Equal(new[] { byProduct, byUser, byMetadata, byTrackNumber }, Ids(found));
             Assert.All(found, o => Assert.Equal(token, (string)o["MatchedToSearchTerm"]));

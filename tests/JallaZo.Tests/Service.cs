@@ -102,21 +102,37 @@ namespace JallaZo.Tests
         }
 
         /// <summary>
-        /// A CRUD set as its callers use it: POST, the list, the new key, each navigation, PATCH (read back) and DELETE.
+        /// A CRUD set as its callers use it: POST, the list, the new key, each navigation (a single one answers the row of the posted
+        /// foreign key), PATCH, then PUT of the posted body (each read back) and DELETE.
         /// </summary>
         public static int Crud(string set, object post, object patch, params string[] navigations)
         {
+            var posted = JObject.FromObject(post);
             int id = (int)Send(HttpMethod.Post, "odata/" + set, post, HttpStatusCode.Created)["Id"];
+            string url = "odata/" + set + "(" + id + ")";
             Assert.Contains(Get("odata/" + set)["value"], e => (int)e["Id"] == id);
-            Assert.Equal(id, (int)Get("odata/" + set + "(" + id + ")")["Id"]);
-            foreach (var navigation in navigations) Assert.NotNull(Get("odata/" + set + "(" + id + ")/" + navigation));
-            Send(new HttpMethod("PATCH"), "odata/" + set + "(" + id + ")", patch, HttpStatusCode.NoContent);
-            var patched = Get("odata/" + set + "(" + id + ")");
-            foreach (var property in JObject.FromObject(patch).Properties())
-                Assert.Equal(property.Value.ToString(), patched[property.Name].ToString());
-            Send(HttpMethod.Delete, "odata/" + set + "(" + id + ")", null, HttpStatusCode.NoContent);
-            Get("odata/" + set + "(" + id + ")", HttpStatusCode.NotFound);
+            Assert.Equal(id, (int)Get(url)["Id"]);
+            foreach (var navigation in navigations)
+            {
+                var related = Get(url + "/" + navigation);
+                Assert.NotNull(related);
+                if (posted[navigation + "Id"] != null) Assert.Equal((int)posted[navigation + "Id"], (int)related["Id"]);
+            }
+            Send(new HttpMethod("PATCH"), url, patch, HttpStatusCode.NoContent);
+            ReadBack(url, JObject.FromObject(patch));
+            posted["Id"] = id;
+            Send(HttpMethod.Put, url, posted.ToString(), HttpStatusCode.NoContent);
+            ReadBack(url, posted);
+            Send(HttpMethod.Delete, url, null, HttpStatusCode.NoContent);
+            Get(url, HttpStatusCode.NotFound);
             return id;
+        }
+
+        private static void ReadBack(string url, JObject values)
+        {
+            var row = Get(url);
+            foreach (var property in values.Properties())
+                Assert.Equal(property.Value.ToString(), row[property.Name].ToString());
         }
     }
 }

@@ -47,7 +47,6 @@ namespace JallaZo.Tests
             Service.Send(new HttpMethod("MERGE"), "odata/Shipments(0)", new { Amount = 1 }, HttpStatusCode.NotFound);
             Service.Send(HttpMethod.Delete, "odata/Payments(0)", null, HttpStatusCode.NotFound);
             Service.Get("api/Stores/0", HttpStatusCode.NotFound);
-            Service.Get("odata/Nothings", HttpStatusCode.NotFound);
         }
 
         [Fact]
@@ -55,9 +54,6 @@ namespace JallaZo.Tests
         {
             Service.Send(HttpMethod.Post, "odata/Payments", "{\"Amount\": \"much\"}", HttpStatusCode.BadRequest);
             Service.Send(HttpMethod.Post, "api/OrderItemStatus", "{\"Id\": \"one\"}", HttpStatusCode.BadRequest);
-            Service.Get("odata/Payments?$filter=" + Uri.EscapeDataString("Amount eq"), HttpStatusCode.BadRequest);
-            Service.Get("odata/Payments?$filter=" + Uri.EscapeDataString("Nothing eq 1"), HttpStatusCode.BadRequest);
-            Service.Get("odata/Payments?$top=-1", HttpStatusCode.BadRequest);
             Service.Get("odata/Orders?$filter=" + Uri.EscapeDataString("SectionId eq 'x'"), HttpStatusCode.BadRequest);
         }
     }

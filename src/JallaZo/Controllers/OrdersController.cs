@@ -109,16 +109,16 @@ namespace JallaZo.Controllers
 
             if (!string.IsNullOrEmpty(searchedTerm))
             {
-                ordersQ = ordersQ.Where(o => o.OrderItems.Any() && o.OrderItems.Any(i => i.Product.Name.ToLower().IndexOf(searchedTerm) != -1) ||
+                ordersQ = ordersQ.Where(o => o.OrderItems.Any() && o.OrderItems.Any(i => i.Product.Name.ToLower().Contains(searchedTerm)) ||
                     o.User != null &&
-                    (o.User.Name.ToLower().IndexOf(searchedTerm) != -1 ||
-                    (o.User.UserMetadatas.Any() && o.User.UserMetadatas.Any(m => m.Value.ToLower().IndexOf(searchedTerm) != -1)) ||
-                    o.User.Name2.ToLower().IndexOf(searchedTerm) != -1 ||
-                    o.User.Company.ToLower().IndexOf(searchedTerm) != -1 ||
-                    o.User.City.ToLower().IndexOf(searchedTerm) != -1 ||
-                    o.User.Phone.ToLower().IndexOf(searchedTerm) != -1 ||
-                    o.User.Email.ToLower().IndexOf(searchedTerm) != -1) ||
-                    o.Shipment != null && o.Shipment.TrackNumber.ToLower().IndexOf(searchedTerm) != -1);
+                    (o.User.Name.ToLower().Contains(searchedTerm) ||
+                    (o.User.UserMetadatas.Any() && o.User.UserMetadatas.Any(m => m.Value.ToLower().Contains(searchedTerm))) ||
+                    o.User.Name2.ToLower().Contains(searchedTerm) ||
+                    o.User.Company.ToLower().Contains(searchedTerm) ||
+                    o.User.City.ToLower().Contains(searchedTerm) ||
+                    o.User.Phone.ToLower().Contains(searchedTerm) ||
+                    o.User.Email.ToLower().Contains(searchedTerm)) ||
+                    o.Shipment != null && o.Shipment.TrackNumber.ToLower().Contains(searchedTerm));
 
             }
 

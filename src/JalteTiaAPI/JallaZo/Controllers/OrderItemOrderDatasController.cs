@@ -62,6 +62,7 @@ namespace JallaZo.Controllers
             }
 
             patch.Put(orderItemOrderData);
+            db.Entry(orderItemOrderData).State = System.Data.Entity.EntityState.Modified;
 
             try
             {
