@@ -9,13 +9,10 @@ namespace Npgsql
 {
     public class NpgsqlProviderManifest : DbXmlEnabledProviderManifest
     {
-        public NpgsqlProviderManifest(string manifestToken)
+        public NpgsqlProviderManifest()
             : base(XmlReader.Create(typeof(NpgsqlProviderManifest).Assembly.GetManifestResourceStream("Npgsql.ProviderManifest.xml")))
         {
-            ManifestToken = manifestToken;
         }
-
-        public string ManifestToken { get; private set; }
 
         /// <summary>The EDM type for a store type, with its facets.</summary>
         public override TypeUsage GetEdmType(TypeUsage storeType)

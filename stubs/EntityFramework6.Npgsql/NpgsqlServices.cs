@@ -26,7 +26,7 @@ namespace Npgsql
 
         protected override DbProviderManifest GetDbProviderManifest(string manifestToken)
         {
-            return new NpgsqlProviderManifest(manifestToken);
+            return new NpgsqlProviderManifest();
         }
 
         protected override DbCommandDefinition CreateDbCommandDefinition(DbProviderManifest providerManifest, DbCommandTree commandTree)

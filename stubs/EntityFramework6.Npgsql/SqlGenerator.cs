@@ -509,17 +509,6 @@ namespace Npgsql
                 }
                 case DbExpressionKind.Cast:
                     return "CAST(" + Scalar(((DbCastExpression)e).Argument) + " AS " + StoreType(e.ResultType) + ")";
-                case DbExpressionKind.Like:
-                {
-                    var like = (DbLikeExpression)e;
-                    return "(" + Scalar(like.Argument) + " LIKE " + Scalar(like.Pattern)
-                        + (like.Escape.ExpressionKind == DbExpressionKind.Null ? "" : " ESCAPE " + Scalar(like.Escape)) + ")";
-                }
-                case DbExpressionKind.In:
-                {
-                    var @in = (DbInExpression)e;
-                    return @in.List.Count == 0 ? "FALSE" : "(" + Scalar(@in.Item) + " IN (" + string.Join(", ", @in.List.Select(Scalar)) + "))";
-                }
                 case DbExpressionKind.IsEmpty:
                     return "(NOT EXISTS (" + Subquery(((DbIsEmptyExpression)e).Argument) + "))";
                 case DbExpressionKind.Element:
@@ -569,18 +558,7 @@ namespace Npgsql
                 case "Trim": return "btrim(" + args[0] + ")";
                 case "Length": return "char_length(" + args[0] + ")";
                 case "IndexOf": return "strpos(" + args[1] + ", " + args[0] + ")";
-                case "Contains": return "(strpos(" + args[0] + ", " + args[1] + ") > 0)";
-                case "StartsWith": return "(left(" + args[0] + ", char_length(" + args[1] + ")) = " + args[1] + ")";
-                case "EndsWith": return "(right(" + args[0] + ", char_length(" + args[1] + ")) = " + args[1] + ")";
-                case "Substring": return "substr(" + args[0] + ", " + args[1] + ", " + args[2] + ")";
                 case "Reverse": return "reverse(" + args[0] + ")";
-                case "Year":
-                case "Month":
-                case "Day":
-                case "Hour":
-                case "Minute":
-                    return "CAST(date_part('" + e.Function.Name.ToLowerInvariant() + "', " + args[0] + ") AS int4)";
-                case "Second": return "CAST(floor(date_part('second', " + args[0] + ")) AS int4)";
                 default:
                     throw new NotSupportedException("Canonical function " + e.Function.Name + " is not supported.");
             }

@@ -29,7 +29,7 @@ namespace System.Web.Http.OData.Routing
 {
     public class ODataRoute : HttpRoute
     {
-        private static readonly Regex PathPattern = new Regex(@"^(?<set>\w+)(\((?<key>\d+L?|'(?:[^']|'')*')\))?(/(?<nav>\w+))?/?$");
+        private static readonly Regex PathPattern = new Regex(@"^(?<set>\w+)(\((?<key>\d+)\))?(/(?<nav>\w+))?/?$");
         private readonly ODataModel model;
 
         public ODataRoute(string routePrefix, ODataModel model)
@@ -46,11 +46,7 @@ namespace System.Web.Http.OData.Routing
             if (!match.Success || !model.EntitySets.ContainsKey(match.Groups["set"].Value)) return null;
             if (match.Groups["nav"].Success && !match.Groups["key"].Success) return null;
             data.Values["controller"] = match.Groups["set"].Value;
-            if (match.Groups["key"].Success)
-            {
-                string key = match.Groups["key"].Value;
-                data.Values["key"] = key.StartsWith("'") ? key.Substring(1, key.Length - 2).Replace("''", "'") : key.TrimEnd('L');
-            }
+            if (match.Groups["key"].Success) data.Values["key"] = match.Groups["key"].Value;
             if (match.Groups["nav"].Success) data.Values["navigationProperty"] = match.Groups["nav"].Value;
             return data;
         }
