@@ -130,6 +130,9 @@ namespace JallaZo.Tests
             var found = Filtered("MatchedToSearchTerm eq '" + token + "'");
             Assert.Equal(new[] { byProduct, byUser, byMetadata, byTrackNumber }, Ids(found));
             Assert.All(found, o => Assert.Equal(token, (string)o["MatchedToSearchTerm"]));
+            found = Filtered("MatchedToSearchTerm eq '" + token.ToUpper() + "' and SectionId eq " + section);
+            Assert.Equal(new[] { byProduct, byUser, byMetadata, byTrackNumber }, Ids(found));
+            Assert.All(found, o => Assert.Equal(token.ToUpper(), (string)o["MatchedToSearchTerm"]));
         }
 
         [Fact]
@@ -210,6 +213,7 @@ namespace JallaZo.Tests
             int type = Rows.ShipmentType();
             int parcel = Rows.Order(section, shipment: Rows.Shipment(1m, "PL" + token + "X", type));
             Assert.Equal(new[] { parcel }, Ids(Service.Get("api/SearchOrders?parcelNumber=" + token + "&parcelType=" + type)));
+            Assert.Equal(new[] { parcel }, Ids(Service.Get("api/SearchOrders?q=pl" + token + "x")));
             Assert.Equal(JTokenType.Null, Service.Get("api/SearchOrders?parcelNumber=" + Token() + "&parcelType=" + type).Type);
         }
 

@@ -36,25 +36,26 @@ namespace JallaZo.Controllers
         [EnableQuery(MaxExpansionDepth = 4)]
         public IEnumerable<OrderDTO> GetOrders(ODataQueryOptions<OrderDTO> options)
         {
-            string searchedTerm = string.Empty;
+            string searchedTerm = string.Empty, matchedTerm = string.Empty;
 
             if (options.Filter != null)
             {
                 if (options.Filter != null && !string.IsNullOrEmpty(options.Filter.RawValue))
                 {
-                    string filterString = options.Filter.RawValue.ToLower();
-                    int matchPosition = filterString.IndexOf("matchedtosearchterm");
+                    string filterString = options.Filter.RawValue;
+                    int matchPosition = filterString.ToLower().IndexOf("matchedtosearchterm");
                     if (matchPosition != -1)
                     {
                         filterString = filterString.Substring(matchPosition);
                         int operatorPosition = filterString.IndexOf("eq");
                         filterString = filterString.Substring(operatorPosition + "eq".Length);
-                        int logicalOrPosition = filterString.IndexOf("&");
+                        int logicalOrPosition = filterString.IndexOf('\'', filterString.IndexOf('\'') + 1);
                         if(logicalOrPosition != -1)
                             filterString = filterString.Substring(0, logicalOrPosition);
                         filterString = filterString.Trim();
                         filterString = filterString.Trim(new char[] { '\'' });
-                        searchedTerm = filterString.Trim();
+                        matchedTerm = filterString.Trim();
+                        searchedTerm = matchedTerm.ToLower();
                     }
                 }
             }
@@ -230,7 +231,7 @@ namespace JallaZo.Controllers
                 }
             }
 
-            results.ForEach( o => o.MatchedToSearchTerm = searchedTerm);
+            results.ForEach( o => o.MatchedToSearchTerm = matchedTerm);
 
             return results.OrderByDescending(o => o.CreatedDate);
         }

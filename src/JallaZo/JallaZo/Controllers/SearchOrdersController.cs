@@ -83,7 +83,7 @@ namespace JallaZo.Controllers
             {
                 orders = orders.Where(o => o.OrderItems.Any() && o.OrderItems.Any(i => i.Product.Name.ToLower().Contains(q))
                 || o.User != null && (o.User.Name.ToLower().Contains(q) || o.User.UserMetadatas.Any() && o.User.UserMetadatas.Any(m => m.Value.ToLower().Contains(q)) || o.User.Name2.ToLower().Contains(q) || o.User.Email.ToLower().Contains(q))
-                || o.Shipment != null && o.Shipment.TrackNumber.Equals(q, StringComparison.InvariantCultureIgnoreCase)
+                || o.Shipment != null && o.Shipment.TrackNumber.ToLower() == q.ToLower()
                 );
             }
 
