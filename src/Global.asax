@@ -1,1 +1,1 @@
-<%@ Application Codebehind="JallaZo/App_Start/Global.asax.cs" Inherits="JallaZo.WebApiApplication" Language="C#" %>
+<%@ Application Codebehind="Global.asax.cs" Inherits="JallaZo.WebApiApplication" Language="C#" %>
