@@ -40,7 +40,7 @@ namespace JallaZo.Controllers
 
             if (options.Filter != null)
             {
-                if (options.Filter != null && !string.IsNullOrEmpty(options.Filter.RawValue))
+                if (!string.IsNullOrEmpty(options.Filter.RawValue))
                 {
                     string filterString = options.Filter.RawValue;
                     int matchPosition = filterString.ToLower().IndexOf("matchedtosearchterm");
@@ -49,9 +49,9 @@ namespace JallaZo.Controllers
                         filterString = filterString.Substring(matchPosition);
                         int operatorPosition = filterString.IndexOf("eq");
                         filterString = filterString.Substring(operatorPosition + "eq".Length);
-                        int logicalOrPosition = filterString.IndexOf('\'', filterString.IndexOf('\'') + 1);
-                        if(logicalOrPosition != -1)
-                            filterString = filterString.Substring(0, logicalOrPosition);
+                        int closingQuotePosition = filterString.IndexOf('\'', filterString.IndexOf('\'') + 1);
+                        if(closingQuotePosition != -1)
+                            filterString = filterString.Substring(0, closingQuotePosition);
                         filterString = filterString.Trim();
                         filterString = filterString.Trim(new char[] { '\'' });
                         matchedTerm = filterString.Trim();
@@ -79,29 +79,29 @@ namespace JallaZo.Controllers
             
             if (options.Filter != null && options.Filter.FilterClause != null)
             {
-                var myvis = new MyVisitor<object>();
-                options.Filter.FilterClause.Expression.Accept<object>(myvis);
+                var filterVisitor = new FilterValueVisitor<object>();
+                options.Filter.FilterClause.Expression.Accept<object>(filterVisitor);
 
-                foreach (var transition in myvis.FilterValueList)
+                foreach (var filterValue in filterVisitor.FilterValueList)
                 {
-                    if (transition.FieldName == "SectionId" && transition.ComparisonOperator == "Equal")
+                    if (filterValue.FieldName == "SectionId" && filterValue.ComparisonOperator == "Equal")
                     {
-                        var sectionId = int.Parse(transition.Value);
+                        var sectionId = int.Parse(filterValue.Value);
                         ordersQ = ordersQ.Where(m => m.SectionId == sectionId);
                     }
-                    if (transition.FieldName == "Id" && transition.ComparisonOperator == "Equal")
+                    if (filterValue.FieldName == "Id" && filterValue.ComparisonOperator == "Equal")
                     {
-                        var orderId = int.Parse(transition.Value);
+                        var orderId = int.Parse(filterValue.Value);
                         ordersQ = ordersQ.Where(m => m.Id == orderId);
                     }
-                    if (transition.FieldName == "GroupId" && transition.ComparisonOperator == "Equal")
+                    if (filterValue.FieldName == "GroupId" && filterValue.ComparisonOperator == "Equal")
                     {
-                        var groupId = int.Parse(transition.Value);
+                        var groupId = int.Parse(filterValue.Value);
                         ordersQ = ordersQ.Where(m => m.GroupId == groupId);
                     }
-                    if (transition.FieldName == "CreatedDate" && transition.ComparisonOperator == "GreaterThanOrEqual")
+                    if (filterValue.FieldName == "CreatedDate" && filterValue.ComparisonOperator == "GreaterThanOrEqual")
                     {
-                        var dt = DateTime.Parse((transition.Value.Replace("datetime", "").Replace("'", "")));
+                        var dt = DateTime.Parse(filterValue.Value.Replace("datetime", "").Replace("'", ""));
                         ordersQ = ordersQ.Where(m => m.CreatedDate >= dt);
                     }
                 }
@@ -214,19 +214,19 @@ namespace JallaZo.Controllers
                 {
                     if (resultOrder.Payments.Any(p => p.PaymentTypeId == paymentCodTypeId && p.Amount == resultOrder.GetTotal()))
                     {
-                        resultOrder.ReadyToProcess = resultOrder.Cancelled ? false : true;
+                        resultOrder.ReadyToProcess = !resultOrder.Cancelled;
                     }
                     else
                     {
                         var total = resultOrder.GetTotal();
-                        decimal paid = new decimal();
+                        decimal paid = 0;
 
                         foreach (var p in resultOrder.Payments.Where(p => p.PaymentStatusId == paymentStatusFinishedId))
                         {
                             paid += p.Amount;
                         }
                         if (paid >= total)
-                            resultOrder.ReadyToProcess = resultOrder.Cancelled ? false : true;
+                            resultOrder.ReadyToProcess = !resultOrder.Cancelled;
                     }
                 }
             }

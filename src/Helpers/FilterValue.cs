@@ -1,7 +1,7 @@
 namespace JallaZo.Helpers
 {
     /// <summary>
-    /// One comparison read from an OData $filter by MyVisitor
+    /// One comparison read from an OData $filter by FilterValueVisitor
     /// </summary>
     public class FilterValue
     {

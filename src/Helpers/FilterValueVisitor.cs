@@ -6,7 +6,7 @@ using System.Web;
 
 namespace JallaZo.Helpers
 {
-    public class MyVisitor<TSource> : QueryNodeVisitor<TSource> where TSource : class
+    public class FilterValueVisitor<TSource> : QueryNodeVisitor<TSource> where TSource : class
     {
         public List<FilterValue> FilterValueList = new List<FilterValue>();
         FilterValue current = new FilterValue();
