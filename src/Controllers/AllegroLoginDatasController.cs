@@ -24,7 +24,6 @@ namespace JallaZo.Controllers
         [EnableQuery]
         public IQueryable<AllegroLoginDataDTO> GetAllegroLoginDatas()
         {
-            var test = db.AllegroLoginDatas.ToList();
             return db.AllegroLoginDatas.ProjectTo<AllegroLoginDataDTO>();
         }
 

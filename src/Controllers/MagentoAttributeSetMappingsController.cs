@@ -91,7 +91,7 @@ namespace JallaZo.Controllers
             }
 
             MagentoAttributeSetMapping magentoAttributeSetMapping = await db.MagentoAttributeSetMappings.FindAsync(key);
-            MagentoAttributeSetMappingDTO magentoAttributeSetDTOMapping = null;
+            MagentoAttributeSetMappingDTO magentoAttributeSetMappingDTO = null;
             
 
             if (magentoAttributeSetMapping == null)
@@ -99,10 +99,10 @@ namespace JallaZo.Controllers
                 return NotFound();
             }
             try {
-                magentoAttributeSetDTOMapping = Mapper.Map<MagentoAttributeSetMappingDTO>(magentoAttributeSetMapping);
-                patch.Patch(magentoAttributeSetDTOMapping);
+                magentoAttributeSetMappingDTO = Mapper.Map<MagentoAttributeSetMappingDTO>(magentoAttributeSetMapping);
+                patch.Patch(magentoAttributeSetMappingDTO);
 
-                Mapper.Map(magentoAttributeSetDTOMapping, magentoAttributeSetMapping);
+                Mapper.Map(magentoAttributeSetMappingDTO, magentoAttributeSetMapping);
                 db.Entry(magentoAttributeSetMapping).State = EntityState.Modified;
                 await db.SaveChangesAsync();
             }

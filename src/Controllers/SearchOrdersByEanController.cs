@@ -80,18 +80,18 @@ namespace JallaZo.Controllers
                         .Include(o => o.OrderItems.Select(x => x.Product.ProductFieldImages))
                         .Include(o => o.OrderItems.Select(x => x.Product.ProductFieldBools)).Where(o => o.GroupId == groupId).ToList();
 
-                    var checkingsInGroup = fetchedOrders.Select(lo => lo.Id);
-                    var checkedOut = true;
-                    foreach (Order checking in orderInGroup)
+                    var fetchedOrderIds = fetchedOrders.Select(lo => lo.Id);
+                    var fullGroupFetched = true;
+                    foreach (Order groupOrder in orderInGroup)
                     {
-                        if (!checkingsInGroup.Contains(checking.Id))
+                        if (!fetchedOrderIds.Contains(groupOrder.Id))
                         {
-                            checkedOut = false;
+                            fullGroupFetched = false;
                             break;
                         }
                     }
 
-                    if (!checkedOut)
+                    if (!fullGroupFetched)
                     {
                         orderInGroup = db.Orders
                             .Include(o => o.OrderItems.Select(x => x.Product))
@@ -107,7 +107,7 @@ namespace JallaZo.Controllers
                             .Include(o => o.User)
                             .Include(o => o.User.UserMetadatas)
                             .Include(o => o.Shipment)
-                            .Include(o => o.Payments).Where(o => o.GroupId == groupId).ToList(); ;
+                            .Include(o => o.Payments).Where(o => o.GroupId == groupId).ToList();
                     }
 
                     Order mainOrderInGroup = orderInGroup.Single(g => g.Group.MainOrderId == g.Id);

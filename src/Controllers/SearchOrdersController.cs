@@ -180,8 +180,6 @@ namespace JallaZo.Controllers
             {
                 if (resultOrder.Payments != null && resultOrder.Payments.Any() && !resultOrder.Payments.Any(p => p.PaymentTypeId == paymentCodTypeId && p.Amount == resultOrder.GetTotal()))
                 {
-                    var cpt = resultOrder.GetTotal();
-                   
                     decimal paid = 0;
                     foreach (var p in resultOrder.Payments.Where(p => p.PaymentStatusId == paymentStatusFinishedId))
                     {
