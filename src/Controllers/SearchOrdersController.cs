@@ -42,7 +42,7 @@ namespace JallaZo.Controllers
                 DateTime fromDate = dt.Subtract(TimeSpan.FromDays(31));
                 if (from != string.Empty)
                 {
-                    fromDate = DateTime.Parse(@from);
+                    fromDate = DateTime.Parse(from);
                 }
                 foreach (var o in orders.Where(o => o.Shipment.ShipmentTypeId == parcelType && o.CreatedDate >= fromDate).ToList())
                 {
@@ -73,7 +73,7 @@ namespace JallaZo.Controllers
                 .Include(o => o.Shipment);
             if (from != string.Empty)
             {
-                DateTime fromDate = DateTime.Parse(@from);
+                DateTime fromDate = DateTime.Parse(from);
                 orders = orders.Where(o => o.CreatedDate >= fromDate);
             }
 
