@@ -420,6 +420,10 @@ namespace JallaZo.Controllers
             if (order.User != null && order.User.Id != 0)
             {
                 var user = await db.Users.FindAsync(order.User.Id);
+                if (user == null)
+                {
+                    return BadRequest();
+                }
                 var mappedUser = Mapper.Map<User, UserDTO>(user);
                 db.Entry(user).State = EntityState.Unchanged;
 

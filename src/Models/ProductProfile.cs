@@ -14,7 +14,7 @@ namespace JallaZo.Models
                 .ForMember(dest => dest.ImageUrl,
                            opt => opt.MapFrom(src => src.ProductFieldImages.Any() ? src.ProductFieldImages.FirstOrDefault().Value : string.Empty))
                 .ForMember(dest => dest.PriceInStores,
-                           opt => new List<PriceInStoreDTO> { });
+                           opt => { opt.MapFrom(src => new List<PriceInStoreDTO> { }); opt.ExplicitExpansion(); });
             
             CreateMap<SupplierDTO, Supplier>();
             CreateMap<Supplier, SupplierDTO>();

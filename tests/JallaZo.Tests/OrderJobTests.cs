@@ -43,6 +43,7 @@ namespace JallaZo.Tests
             var read = Service.Get("odata/Orders(" + (int)created["Id"] + ")");
             Assert.Equal("Bike", (string)Assert.Single(read["OrderItems"])["Name"]);
             Assert.Equal(10m, (decimal)Assert.Single(read["Payments"])["Amount"]);
+            Service.Send(HttpMethod.Post, "odata/Orders", new { SectionId = section, User = new { Id = int.MaxValue } }, HttpStatusCode.BadRequest);
         }
 
         [Fact]
@@ -226,6 +227,7 @@ namespace JallaZo.Tests
             var products = Service.Get("api/SearchProducts?q=" + Uri.EscapeDataString("Bike " + token));
             Assert.Equal(both, (int)Assert.Single(products)["Id"]);
             Assert.Equal("Red " + token + " Bike", (string)products[0]["Name"]);
+            Assert.Empty((JArray)products[0]["PriceInStores"]);
             Assert.Contains(Service.Get("api/SearchProducts"), p => (int)p["Id"] == both);
         }
     }
